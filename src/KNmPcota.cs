@@ -447,12 +447,17 @@ namespace KNmPcotaBD
 		         {
 					IClientChannel channel = (IClientChannel)com;
 
-					// Close throws on a faulted channel, so Abort is used for that state. Close is
-					// used otherwise so pending work can finish.
+					// Close throws on a faulted channel, and on one whose connection was dropped
+					// while it still shows Opened, so Abort is used for those. Close is used
+					// otherwise so pending work can finish.
 					if (channel.State == CommunicationState.Faulted) {
 						channel.Abort();
 					} else {
-						channel.Close();
+						try {
+							channel.Close();
+						} catch (CommunicationException) {
+							channel.Abort();
+						}
 					}
 		         }
 		}
