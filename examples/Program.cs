@@ -7,7 +7,7 @@ using KNmPcotaBD;
 IKNmPcota client = new KNmPcota();
 Midas.IAppServer provider = (Midas.IAppServer)client;
 client.Set_Appserver(args[0], args[1]);
-if (client.ProgramLogin(new object[] { args[2], args[3] }, out object login, out string error) == 1) {
+if (client.ProgramLogin(new object[] { args[2], args[3] }, out _, out string error) == 1) {
 	Console.WriteLine(error);
 	return 1;
 }

@@ -59,7 +59,7 @@ namespace KNmPcotaBD.Tests
 			Midas.IAppServer client = Connect();
 			object owner = null;
 			client.AS_ApplyUpdates("Records", Rows("a", "b", "c"), -1, out _, ref owner);
-			object parameters = DBNull.Value;
+			object parameters = "";
 			object result = client.AS_GetRecords("Records", 2, out int count, 0, "select", ref parameters, ref owner);
 			Assert.Equal(2, count);
 			Assert.Equal(Rows("a", "b"), result);
