@@ -434,7 +434,8 @@ namespace KNmPcotaBD
 		{
 		         g_valueA = valueA;
 		         g_valueB = valueB;
-		         // Each call replaces the channel. The previous channel is not closed here.
+		         // Each call replaces the channel. The previous channel is closed, or aborted, first.
+		         Dispose();
 		         com = 		new ServiceWrapper<IKNmPcotaWCF>(valueA, valueB).Channel; 
 		}
 		private void OnChannelFaulted(object sender, EventArgs e)
