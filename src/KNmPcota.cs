@@ -50,8 +50,8 @@ namespace KNmPcotaBD
 		object g_data_in;
 		object g_data_out;
 		string g_Txterror;
-		string g_valueA;
-		string g_valueB;
+		string g_appServer;
+		string g_serviceName;
 
 		/// <summary>
 		/// Shown to the user when the service cannot be reached or times out and no retry is made.
@@ -418,7 +418,7 @@ namespace KNmPcotaBD
 			// the last login data, because the service contract requires a session and a new
 			// channel starts without one. So Set_Appserver and ProgramLogin must both have run
 			// before any retry path is taken.
-			Set_Appserver(g_valueA, g_valueB);
+			Set_Appserver(g_appServer, g_serviceName);
 			int i;
 
 			i = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
@@ -432,8 +432,8 @@ namespace KNmPcotaBD
 		}
 		public void Set_Appserver(String valueA, String valueB) 
 		{
-		         g_valueA = valueA;
-		         g_valueB = valueB;
+		         g_appServer = valueA;
+		         g_serviceName = valueB;
 		         // Each call replaces the channel. The previous channel is closed, or aborted, first.
 		         Dispose();
 		         com = 		new ServiceWrapper<IKNmPcotaWCF>(valueA, valueB).Channel; 
