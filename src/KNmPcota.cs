@@ -243,10 +243,9 @@ namespace KNmPcotaBD
 				// Stored before the call so InicializaServer can log in again with the same data
 				// after a reconnect.
 				g_data_in = p_data_in;
-				object[] _o = (object[])p_data_in;
-				object[] _o2;	
-				int a = com.ProgramLogin(_o, out _o2, out p_txtError);
-				p_data_out = _o2;
+				object[] x;
+				int a = com.ProgramLogin((object[])p_data_in, out x, out p_txtError);
+				p_data_out = x;
 				return a;
 			} catch (FaultException FE) {
 				throw new COMException(FE.Message);
@@ -331,9 +330,8 @@ namespace KNmPcotaBD
 			
 			try{
 
-				object[] y = (object[])pArrPrograma;
 				object[] x;
-				com.BuscarPathProgramaArreglo(y, pStParams, pStTipUsua, pStCodUsua, out x);
+				com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out x);
 				pDataOUT = x;
 			} catch (FaultException FE) {
 	          	throw new COMException(FE.Message);
@@ -349,9 +347,7 @@ namespace KNmPcotaBD
 		 
 		public int  GenerarRMT(object pDataIN){
 			try{
-				object[] y = (object[])pDataIN;
-				int a = com.GenerarRMT(y);
-				return a;
+				return com.GenerarRMT((object[])pDataIN);
 			} catch (FaultException FE) {
 				throw new COMException(FE.Message);
 			} catch (CommunicationException CE) {
@@ -366,8 +362,7 @@ namespace KNmPcotaBD
 		
 		public void AsignaEmpresa( object pDataIN ) {
 			try{
-				object[] y = (object[])pDataIN;
-				com.AsignaEmpresa(y);
+				com.AsignaEmpresa((object[])pDataIN);
 			} catch (FaultException FE) {
 				throw new COMException(FE.Message);
 			} catch (CommunicationException CE) {
@@ -382,27 +377,22 @@ namespace KNmPcotaBD
 		
 		public int EjecutarSQL( object pDataIN, out object pDataOUT, out string pStError ) {
 			try{
-				object[] y = (object[])pDataIN;
 				object[] x;
-				int a = com.EjecutarSQL(y, out x, out pStError);
+				int a = com.EjecutarSQL((object[])pDataIN, out x, out pStError);
 				pDataOUT = x;
 				return a;
 			} catch (FaultException FE) {
 				throw new COMException(FE.Message);
 			} catch (CommunicationException CE) {
-				// The input is cast again here because the locals from the try block are out of
-				// scope in the catch.
 				InicializaServer();
-				object[] y = (object[])pDataIN;
 				object[] x;
-				int a = com.EjecutarSQL(y, out x, out pStError);
+				int a = com.EjecutarSQL((object[])pDataIN, out x, out pStError);
 				pDataOUT = x;
 				return a;
 			} catch (TimeoutException TE) {
 				InicializaServer();
-				object[] y = (object[])pDataIN;
 				object[] x;
-				int a = com.EjecutarSQL(y, out x, out pStError);
+				int a = com.EjecutarSQL((object[])pDataIN, out x, out pStError);
 				pDataOUT = x;
 				return a;
 			} catch (Exception E) {	
